@@ -304,8 +304,8 @@ public class StageUpgradeButton : MonoBehaviour
     Sequence bouncingAnim;
 
     /// <summary>
-    /// The sequence is built once and reused; random pauses before and after each bounce keep
-    /// several buttons from bouncing in step. SetLoops(-1) repeats it forever.
+    /// The sequence is built when none is kept, then reused; random pauses before and after each
+    /// bounce keep several buttons from bouncing in step. SetLoops(-1) repeats it forever.
     /// </summary>
     void PlayBouncingAnim()
     {
@@ -323,14 +323,15 @@ public class StageUpgradeButton : MonoBehaviour
     }
 
     /// <summary>
-    /// Kill leaves the scale where it is and does not clear bouncingAnim, so a later
-    /// PlayBouncingAnim calls Play on the killed sequence.
+    /// Kill leaves the scale where it is; bouncingAnim is cleared so a later PlayBouncingAnim
+    /// builds a new sequence.
     /// </summary>
     void StopBouncingAnim()
     {
         if (bouncingAnim != null)
         {
             bouncingAnim.Kill(false);
+            bouncingAnim = null;
         }
     }
 }

@@ -23,10 +23,9 @@ public class TouchScreenEffects : MonoBehaviour
     private Dictionary<int, Vector3> lastPositions = new Dictionary<int, Vector3>();
 
     /// <summary>
-    /// Input is polled in FixedUpdate, so a Began phase falling between physics steps can be
-    /// missed.
+    /// Input is polled every frame, so no Began phase is missed.
     /// </summary>
-    void FixedUpdate()
+    void Update()
     {
         HandlerTouch();
     }
@@ -63,6 +62,7 @@ public class TouchScreenEffects : MonoBehaviour
     {
         if (Input.touchCount == 0)
         {
+            HandleMouse();
             return;
         }
 

@@ -1,0 +1,5 @@
+public enum ButtonImageType
+{
+    ORANGE,
+    GRAY
+}

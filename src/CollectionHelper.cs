@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+public static class CollectionHelper
+{
+    public static bool IsNullOrEmpty<T>(ICollection<T> collection)
+    {
+        return collection == null || collection.Count == 0;
+    }
+}

@@ -1,0 +1,5 @@
+public enum ParticleMoveType
+{
+    LeftUp,
+    Circle
+}

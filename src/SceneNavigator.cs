@@ -1,0 +1,4 @@
+public class SceneNavigator
+{
+    public static bool mIsChallenge;
+}

@@ -1,0 +1,5 @@
+public class SkuInfo
+{
+    public int Pack;
+    public int Diamond;
+}

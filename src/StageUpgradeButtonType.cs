@@ -1,0 +1,5 @@
+public enum StageUpgradeButtonType
+{
+    ItemUpgrade,
+    StickmanUpgrade
+}

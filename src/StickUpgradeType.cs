@@ -1,0 +1,8 @@
+public enum StickUpgradeType
+{
+    Stickman,
+    Dancer,
+    Light,
+    Speaker,
+    Floor
+}
