@@ -178,24 +178,22 @@ static class Program
         guide.handImage = Add<Image>("Hand", guide.transform);
 
         var outfits = Node("Outfits", stage.transform);
-        foreach (var stickman in manager.Stickmen)
+        var cells = manager.Stickmen.ToDictionary(stickman => stickman, stickman => OutfitCell(stickman, outfits.transform));
+        Action showOutfits = () =>
         {
-            var cell = Add<StickmanDressCell>("Outfit" + stickman.level, outfits.transform);
-            var bg = AddButton("OutfitButton" + stickman.level, cell.transform, cell.OnClicked);
-            Set(cell, "bgButton", bg);
-            Set(cell, "contentImage", Add<Image>("Content", cell.transform));
-            Set(cell, "stickmanImage", Add<Image>("Stickman", cell.transform));
-            Set(cell, "rareImage", Add<Image>("Rare", cell.transform));
-            Set(cell, "unlockedBg", Resources.Load<Sprite>("Images/cell_bg"));
-            Set(cell, "selectedBg", Resources.Load<Sprite>("Images/cell_selected"));
-            cell.SetStickInfo(stickman, stickman.level > 1 + manager.GetItemUpgradeLevel(StickUpgradeType.Stickman));
-        }
+            foreach (var cell in cells)
+            {
+                cell.Value.SetStickInfo(cell.Key, cell.Key.level > 1 + manager.GetItemUpgradeLevel(StickUpgradeType.Stickman));
+            }
+        };
+        showOutfits();
 
         int stageLevel = manager.GetStageLevel();
         foreach (StickUpgradeType type in Enum.GetValues(typeof(StickUpgradeType)))
         {
             Reg.EventDispatcher.AddEventListener(StickUpgradeManager.GetUpgradeEventName(type), () =>
             {
+                showOutfits();
                 if (manager.GetStageLevel() > stageLevel)
                 {
                     stageLevel = manager.GetStageLevel();
@@ -203,6 +201,18 @@ static class Program
                 }
             });
         }
+    }
+
+    static StickmanDressCell OutfitCell(StickUpgradeItem stickman, Transform parent)
+    {
+        var cell = Add<StickmanDressCell>("Outfit" + stickman.level, parent);
+        Set(cell, "bgButton", AddButton("OutfitButton" + stickman.level, cell.transform, cell.OnClicked));
+        Set(cell, "contentImage", Add<Image>("Content", cell.transform));
+        Set(cell, "stickmanImage", Add<Image>("Stickman", cell.transform));
+        Set(cell, "rareImage", Add<Image>("Rare", cell.transform));
+        Set(cell, "unlockedBg", Resources.Load<Sprite>("Images/cell_bg"));
+        Set(cell, "selectedBg", Resources.Load<Sprite>("Images/cell_selected"));
+        return cell;
     }
 
     static StageUpgradeButton UpgradeButton(string name, Transform parent, StageController controller, FadeUpAway info, float x)
