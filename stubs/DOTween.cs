@@ -8,7 +8,7 @@ namespace DG.Tweening;
 
 public delegate void TweenCallback();
 
-public enum Ease { Linear, InQuad, OutQuad, InOutQuad, OutBack, InBack, OutExpo }
+public enum Ease { Linear, OutQuad, OutBack, InBack, OutExpo }
 
 public abstract class Tween
 {
@@ -117,8 +117,6 @@ internal static class Eases
     internal static float Evaluate(Ease e, float t) => e switch
     {
         Ease.Linear => t,
-        Ease.InQuad => t * t,
-        Ease.InOutQuad => t < 0.5f ? 2 * t * t : -1 + (4 - 2 * t) * t,
         Ease.OutBack => (t - 1) * (t - 1) * ((S + 1) * (t - 1) + S) + 1,
         Ease.InBack => t * t * ((S + 1) * t - S),
         Ease.OutExpo => t >= 1 ? 1 : 1 - Mathf.Pow(2, -10 * t),

@@ -65,7 +65,6 @@ public struct Quaternion
         var qz = new Quaternion(0, 0, MathF.Sin(z * h), MathF.Cos(z * h));
         return qy * qx * qz;
     }
-    public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
 
     public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
         a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
@@ -99,20 +98,6 @@ public struct Quaternion
             { 2 * (X * Z - W * Y), 2 * (Y * Z + W * X), 1 - 2 * (X * X + Y * Y) } };
     }
 
-    // Inverse of Euler (R = Ry * Rx * Rz): read the angles back from the rotation matrix.
-    public Vector3 eulerAngles
-    {
-        get
-        {
-            var m = Matrix();
-            float sx = Math.Clamp(-m[1, 2], -1f, 1f), ax = MathF.Asin(sx), ay, az;
-            if (MathF.Abs(sx) < 0.99999f) { ay = MathF.Atan2(m[0, 2], m[2, 2]); az = MathF.Atan2(m[1, 0], m[1, 1]); }
-            else { ay = MathF.Atan2(-m[2, 0], m[0, 0]); az = 0; }
-            return new Vector3(Deg(ax), Deg(ay), Deg(az));
-        }
-    }
-    static float Deg(float rad) { float d = rad * 180f / MathF.PI % 360f; if (d < 0) d += 360f; return d >= 360f ? 0 : d; }
-
     public static bool operator ==(Quaternion a, Quaternion b) => MathF.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w) > 0.999999f;
     public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
     public override bool Equals(object o) => o is Quaternion q && q.x == x && q.y == y && q.z == z && q.w == w;
@@ -125,8 +110,6 @@ public struct Color
     public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
     public Color(float r, float g, float b) : this(r, g, b, 1f) { }
     public static Color white => new Color(1, 1, 1, 1);
-    public static Color black => new Color(0, 0, 0, 1);
-    public static Color clear => new Color(0, 0, 0, 0);
 }
 
 public static class Mathf
@@ -135,10 +118,6 @@ public static class Mathf
     public static float Floor(float f) => MathF.Floor(f);
     public static float Clamp01(float v) => v < 0 ? 0 : v > 1 ? 1 : v;
     public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-    public static float Min(float a, float b) => a < b ? a : b;
-    public static float Max(float a, float b) => a > b ? a : b;
-    public static float Abs(float f) => MathF.Abs(f);
-    public static bool Approximately(float a, float b) => MathF.Abs(b - a) < MathF.Max(1e-6f * MathF.Max(MathF.Abs(a), MathF.Abs(b)), 1e-44f);
     public static float Sin(float f) => MathF.Sin(f);
     public static float Cos(float f) => MathF.Cos(f);
     public static float Pow(float f, float p) => MathF.Pow(f, p);
