@@ -122,7 +122,7 @@ public class LevelTests : EngineTest
 	}
 
 	[Fact]
-	public void LevelImageCache_()
+	public void LevelImageCacheByPath()
 	{
 		var c = LevelImageCache.Instance; Texture2D a = new Texture2D(1, 1), b = new Texture2D(1, 1); var p = DataPath + "/a";
 		c.CacheImage(p, a); Same(a, c.GetCachedImage(p));
