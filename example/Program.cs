@@ -178,7 +178,7 @@ static class Program
         guide.handImage = Add<Image>("Hand", guide.transform);
 
         var outfits = Node("Outfits", stage.transform);
-        var cells = manager.Stickmen.ToDictionary(stickman => stickman, stickman => OutfitCell(stickman, outfits.transform));
+        var cells = manager.Stickmen.ToDictionary(stickman => stickman, stickman => OutfitCell(stickman, outfits.transform, 200 + 340 * (stickman.level - 1)));
         Action showOutfits = () =>
         {
             foreach (var cell in cells)
@@ -203,9 +203,9 @@ static class Program
         }
     }
 
-    static StickmanDressCell OutfitCell(StickUpgradeItem stickman, Transform parent)
+    static StickmanDressCell OutfitCell(StickUpgradeItem stickman, Transform parent, float x)
     {
-        var cell = Add<StickmanDressCell>("Outfit" + stickman.level, parent);
+        var cell = Add<StickmanDressCell>("Outfit" + stickman.level, parent, x, 1400);
         Set(cell, "bgButton", AddButton("OutfitButton" + stickman.level, cell.transform, cell.OnClicked));
         Set(cell, "contentImage", Add<Image>("Content", cell.transform));
         Set(cell, "stickmanImage", Add<Image>("Stickman", cell.transform));
@@ -219,6 +219,7 @@ static class Program
     {
         var button = Add<StageUpgradeButton>(name, parent, x, 200);
         var t = button.transform;
+        button.gameObject.AddComponent<Image>();
         button.gameObject.AddComponent<Button>().onClick.AddListener(button.OnUpgradeItemClicked);
         Set(button, "iconImage", Add<Image>("Icon", t));
         var mark = Node("Badge", t);
