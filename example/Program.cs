@@ -23,10 +23,17 @@ static class Program
             Reg.EventDispatcher.AddEventListener(name, () => Console.WriteLine("[event] " + name));
         }
         Reg.OnCoinCountChanged.AddListener(() => Console.WriteLine("[coins] " + GameRecord.CoinsVolume));
+        Reg.OnFBConnected.AddListener(() => Console.WriteLine("[cloud] connected"));
+        Reg.OnUploadRecordComplete.AddListener(ok => Console.WriteLine("[cloud] uploaded " + ok));
+        Reg.OnLoadRecordComplete.AddListener(record => Console.WriteLine("[cloud] loaded " + record));
+        ReportHelper.Initiazlize();
 
         var app = new GameObject("App");
         app.AddComponent<ActivityLog>();
-        app.AddComponent<DataSyncMonitor>();
+        var sync = new GameObject("DataSyncMonitor").AddComponent<DataSyncMonitor>();
+        AddButton("ConnectButton", sync.transform, sync.FBConnect);
+        AddButton("UploadButton", sync.transform, sync.UploadRecordData);
+        AddButton("LoadButton", sync.transform, sync.LoadRecordData);
         canvas = Node("Canvas", null).transform;
         var raycaster = canvas.gameObject.AddComponent<GraphicRaycaster>();
         var title = Add<Text>("Title", canvas, 540, 1850);
@@ -49,7 +56,7 @@ static class Program
     static bool Run(string[] words)
     {
         var n = words.Skip(1).Select(w => float.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out var v) ? v : float.NaN).ToArray();
-        if (words.Length == 0 || n.Any(float.IsNaN) && words[0] != "click")
+        if (words.Length == 0 || n.Any(float.IsNaN) && words[0] != "click" && words[0] != "send")
         {
             return words.Length == 0;
         }
@@ -68,6 +75,13 @@ static class Program
             case "pause" when n.Length == 0: EngineHost.Pause(); return true;
             case "resume" when n.Length == 0: EngineHost.Resume(); return true;
             case "show" when n.Length == 0: Console.Write(EngineHost.PrintScreen()); return true;
+            case "send" when words.Length == 3 || words.Length == 4:
+                if (!EngineHost.SendMessage(words[1], words[2], words.Length == 4 ? words[3] : null))
+                {
+                    Console.WriteLine("nothing to send to named " + words[1]);
+                }
+                EngineHost.Step();
+                return true;
         }
         return false;
     }

@@ -12,25 +12,29 @@ public class DataSyncMonitor : MonoBehaviour
     {
         Instance = this;
         var platform = Application.platform;
+        activityClass = new AndroidJavaClass("com.game.platform.PlatformUtils");
     }
 
     public bool IsFBConnected()
     {
-        return true;
+        return activityClass.CallStatic<bool>("isFBConnected");
     }
 
     public void FBConnect()
     {
+        activityClass.CallStatic("fbConnect");
     }
 
     public void UploadRecordData()
     {
         LoadingDialog.StartLoading();
+        activityClass.CallStatic("uploadRecordData");
     }
 
     public void LoadRecordData()
     {
         LoadingDialog.StartLoading();
+        activityClass.CallStatic("loadRecordData");
     }
 
     public void OnFBConnected()

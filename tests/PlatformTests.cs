@@ -125,6 +125,16 @@ public class PlatformServiceTests : EngineTest
             Reg.OnLoadRecordComplete.RemoveListener(load);
         }
         Assert.Equal(new object[] { true, false, false, false, "{\"coins\":5}" }, got);
+        Assert.Equal(Enumerable.Repeat(P + "uploadRecordData()", 4).Append(P + "loadRecordData()"), EngineHost.DeviceCalls);
+    }
+
+    [Fact]
+    public void ConnectReachesDeviceWhichAnswersNotConnected()
+    {
+        var m = Add<DataSyncMonitor>("Sync");
+        m.FBConnect();
+        Assert.False(m.IsFBConnected());
+        Assert.Equal(new[] { P + "fbConnect()", P + "isFBConnected()" }, EngineHost.DeviceCalls);
     }
 
     [Fact]
