@@ -60,10 +60,16 @@ public class DownloadManager
 
     public void OnDownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
+        (sender as WebClient)?.Dispose();
         if (e==null || e.Error == null)
         {
             File.Move(localFile + TMP, localFile);
             NotifyCompleted(true);
+        }
+        else
+        {
+            File.Delete(localFile + TMP);
+            NotifyCompleted(false);
         }
     }
 

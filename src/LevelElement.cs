@@ -90,6 +90,12 @@ public class LevelElement : MonoBehaviour
 			star2.gameObject.SetActive(false);
 			star3.gameObject.SetActive(false);
 		}
+		else
+		{
+			star1.gameObject.SetActive(true);
+			star2.gameObject.SetActive(true);
+			star3.gameObject.SetActive(true);
+		}
 
 		this.setScreenshotImg();
 	}

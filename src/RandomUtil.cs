@@ -7,6 +7,8 @@ using UnityEngine;
 
 public static class RandomUtil
 {
+	static System.Random random = new System.Random();
+
 	/// <summary>
 	/// Returns true or false randomly with possibility
 	/// </summary>
@@ -18,7 +20,6 @@ public static class RandomUtil
 	/// </returns>
 	public static bool GetBool(float value = 0.5f)
 	{
-		var random = new System.Random();
 		return random.GetBool(value);
 	}
 

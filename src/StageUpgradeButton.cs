@@ -39,6 +39,7 @@ public class StageUpgradeButton : MonoBehaviour
     private void OnDestroy()
     {
         Reg.OnCoinCountChanged.RemoveListener(OnCoinCountChanged);
+        StopBouncingAnim();
     }
 
     /// <summary>
@@ -112,9 +113,11 @@ public class StageUpgradeButton : MonoBehaviour
             {
                 upgradeMark.SetActive(true);
                 upgradeText.text = count.ToString();
-                // The bounce is started but never stopped here; only OnCoinCountChanged stops it
-                // when the count drops to zero.
                 PlayBouncingAnim();
+            }
+            else
+            {
+                StopBouncingAnim();
             }
         }
         else
@@ -144,6 +147,7 @@ public class StageUpgradeButton : MonoBehaviour
     private void SetEmpty()
     {
         upgradeMark.SetActive(false);
+        StopBouncingAnim();
         coinImage.gameObject.SetActive(false);
         lockImage.gameObject.SetActive(true);
         infoText.text = string.Empty;
@@ -233,7 +237,10 @@ public class StageUpgradeButton : MonoBehaviour
             // item, so the player sees it fill.
             if (upgradeSucceed)
             {
-                progressImage.fillAmount = 1f;
+                if (progressImage != null)
+                {
+                    progressImage.fillAmount = 1f;
+                }
                 Timer.Schedule(0.1f, () =>
                 {
                     SetContent(nextItem, type, mIsFromGuide);

@@ -77,7 +77,7 @@ public class StageUpgradeMsg : MonoBehaviour
     /// </summary>
     public void OnOkButtonClick()
     {
-        background.DOFade(0, 0.2f).OnComplete(() =>
+        background.DOFade(0, 0.2f).SetUpdate(true).OnComplete(() =>
         {
             gameObject.SetActive(false);
             Reg.EventDispatcher.DispatchEvent("stage_level_up_stage");

@@ -110,7 +110,8 @@ public class StageTests : EngineTest
         Equal(5000f, GameRecord.CoinsVolume);
         Null(Find("StageItemUpgradedDialog"));
         b.SetContent(M.GetCurrentStickmanUpgradeItem());
-        Click(btn);
+        S(b, "progressImage", null); Click(btn); Wait(0.1f);
+        Equal("120", price.text);
         Equal(1, PlayerPrefs.GetInt("upgrade_Stickman"));
         True(Called("reportEvent(stage, StickmanUpgrade, 1)"));
         StartsWith("upgrade_stickman(", FirebaseAnalytics.Logged.Last());
@@ -199,7 +200,6 @@ public class StageTests : EngineTest
         Wait(0.2f);
         True(d.activeSelf);
         Equal("Main Street", name.text); Equal("2", loc.sprite.name);
-        Time.timeScale = 1;
         Click(ok);
         True(Called("reportEvent(stage, upgrade_stage, 2)"));
         Wait(0.1f); Empty(Events);
