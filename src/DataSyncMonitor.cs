@@ -11,7 +11,6 @@ public class DataSyncMonitor : MonoBehaviour
     void Awake()
     {
         Instance = this;
-        var platform = Application.platform;
         activityClass = new AndroidJavaClass("com.game.platform.PlatformUtils");
     }
 

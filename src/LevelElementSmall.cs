@@ -46,7 +46,6 @@ public class LevelElementSmall : MonoBehaviour
 		var chapterInfo = GameRecord.GetChapterByLevel(info.Level);
 
 		var levelValue = GameRecord.GetDisplayLevel(levelCellInfo.Level);
-		int maxPassedLevel = GameRecord.GetDisplayLevel(GameRecord.MaxPassedLevel);
 		levelText.text = levelValue.ToString();
 
 		if (passedImage != null)

@@ -62,8 +62,7 @@ public static class RandomUtil
 		}
 
 		int index = Random.Range(0, indexs.Count);
-		int num = indexs[index];
-		return num;
+		return indexs[index];
 	}
 
 	/// <summary>

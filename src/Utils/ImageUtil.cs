@@ -73,8 +73,7 @@ namespace Utils
 		/// </summary>
 		public static Texture2D LoadTextureFromResoures(string resPath)
 		{
-			Texture2D tex = Resources.Load<Texture2D>(resPath);
-			return tex;
+			return Resources.Load<Texture2D>(resPath);
 		}
 
 		/// <summary>
