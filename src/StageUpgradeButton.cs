@@ -125,7 +125,7 @@ public class StageUpgradeButton : MonoBehaviour
             coinImage.gameObject.SetActive(false);
             lockImage.gameObject.SetActive(true);
 
-            infoText.text = string.Format("lv.{0}", upgradeItem.UnlockProgress); ;
+            infoText.text = string.Format("lv.{0}", upgradeItem.UnlockProgress);
         }
 
         if (progressImage != null)

@@ -33,7 +33,7 @@ public class StageUpgradeMsg : MonoBehaviour
 
         var msgTrans = newLocationMsg.GetComponent<RectTransform>();
         var msgPos = msgTrans.anchoredPosition;
-        msgPos.x = -(1200);
+        msgPos.x = -1200;
         msgTrans.anchoredPosition = msgPos;
 
         Sequence anim = DOTween.Sequence();

@@ -27,7 +27,7 @@ public class TouchScreenEffects : MonoBehaviour
     /// </summary>
     void Update()
     {
-        HandlerTouch();
+        HandleTouch();
     }
 
     /// <summary>
@@ -58,7 +58,7 @@ public class TouchScreenEffects : MonoBehaviour
         return false;
     }
 
-    private void HandlerTouch()
+    private void HandleTouch()
     {
         if (Input.touchCount == 0)
         {
